@@ -23,7 +23,7 @@ namespace MLDeviceManagement
             // constructor.
             IsProcessing = true;
 
-            ManagementObjectSearcher USBDevices = new ManagementObjectSearcher(new SelectQuery("Select * From Win32_USBHub"));
+            using ManagementObjectSearcher USBDevices = new ManagementObjectSearcher(new SelectQuery("Select * From Win32_USBHub"));
 
             // Resolved before any WMI result is read. When null, mMLHub stays null and CheckMLHub
             // returns false.

@@ -9,7 +9,8 @@ namespace MLDeviceManagement
         public static List<USBController> GetHostControllers()
         {
             List<USBController> Controllers = new List<USBController>();
-            foreach (ManagementObject Controller in new ManagementObjectSearcher(new SelectQuery("Select * From Win32_USBController")).Get())
+            using ManagementObjectSearcher Searcher = new ManagementObjectSearcher(new SelectQuery("Select * From Win32_USBController"));
+            foreach (ManagementObject Controller in Searcher.Get())
             {
                 Controllers.Add(new USBController(Controller));
             }
